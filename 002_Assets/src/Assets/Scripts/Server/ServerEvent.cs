@@ -1,0 +1,5 @@
+public class ServerEvent
+{
+    public string message;
+    public int code;
+}

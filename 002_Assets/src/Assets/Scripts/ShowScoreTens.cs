@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ShowScoreTens : MonoBehaviour {
+
+	private ModelData _modelData;
+	
+	public ShowScoreTens(){ }
+
+	// Use this for initialization
+	void Start () {
+		_modelData = ModelData.getInstance ();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		float offset_value = _modelData.GetTextureOffsetValue (_modelData.Score, true, false);
+		renderer.material.mainTextureOffset = new Vector2 (offset_value, 0);
+		
+		//HIDE BUTTONS IF TRAKABLE IS NOT DETECTED
+		ModelData modelData = ModelData.getInstance ();
+		renderer.enabled = modelData.TrackableFound || modelData.IsGyroscope;
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class UpperColliderHoop : MonoBehaviour {
+
+	private ModelData _modelData;
+
+	public UpperColliderHoop(){ }
+
+	// Use this for initialization
+	void Start () {
+		_modelData = ModelData.getInstance ();
+	}
+
+	void OnTriggerEnter(Collider other) {
+		if (!_modelData.IsLowerHoopCollided) {
+			_modelData.IsUpperHoopCollided = true;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum RankingFilter
+{
+	DAY,
+	WEEK,
+	MONTH,
+	YEAR,
+	ROOKIE
+}

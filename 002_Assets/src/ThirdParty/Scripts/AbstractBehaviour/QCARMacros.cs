@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal struct QCARMacros
+{
+	public const string PLATFORM_DLL = "QCARWrapper";
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ITrackerEventHandler
+{
+	void OnTrackablesUpdated();
+}
