@@ -1257,6 +1257,16 @@ public class SubRankingData: BaseRankingData
 	}
 }
 
+public class RankingData: BaseRankingData
+{
+	public RankingData(string _name, PlayerData[] _players, string _rankingID): base(_players, _rankingID)
+	{
+		name = _name;
+	}
+	
+	public string name { get; set; }
+}
+
 //This class contains profile data
 public class ProfileData
 {
