@@ -754,6 +754,18 @@ public class Popups : MonoBehaviour
 	
 	private void DrawPauseButton()
 	{
+		if(GUI.Button(Utils.CorrectRect(410, 44, 60, 60), "", pauseButtonStyle))
+		{
+			if(!_modelData.IsTrainning)
+			{
+				_modelData.IsPlaying = false;
+				_menu.ChangeScreen(MenuMode.MENU_PAUSE);
+			}
+			else
+			{
+				OnBackButton();
+			}
+		}
 	}
 	
 	private int lastNewLevelY;

@@ -189,6 +189,9 @@ public class Menus : MonoBehaviour {
 						case MenuMode.MENU_LOADING:
 							DrawLoadingScreen();
 							break;
+						case MenuMode.MENU_INFO:
+							DrawInfo();
+							break;
 						case MenuMode.MENU_HIGHSCORES:
 							break;
 						case MenuMode.MENU_EXIT:
@@ -405,5 +408,18 @@ public class Menus : MonoBehaviour {
 	}
 	
 	private void DrawPopupError() {
+		GUI.DrawTexture(Utils.CorrectRect(40, 250, 400, 300), popupTexture);
+		GUI.Label(Utils.CorrectRect(60, 290, 360, 160), _modelData.AlertMessage, popupFontStyle);
+		if(GUI.Button(Utils.CorrectRect(240 - buttonWidth / 2, 470, buttonWidth, buttonHeight), "", acceptButtonStyle)) {
+			_modelData.IsShowingError = false;
+		}
+	}
+	
+	private void DrawInfo() {
+		DrawBackground();
+		GUI.DrawTexture(Utils.CorrectRect(31, 120, 418, 560), introTexture);
+		if(GUI.Button(Utils.CorrectRect(20, 20, 79, 38), "", backButtonStyle)) {
+			_menu.PopScreen();
+		}
 	}
 }
