@@ -7,6 +7,13 @@ static class Game
 {
 	public const string Play = "press playButtonStyle\nframes 2\nmarker found\nframes 2\n";
 	public const string GoodThrow = "swipe 240 100 240 670 9\nframes 40\n";
+	public const string WeakThrow = "swipe 240 100 240 300 9\nframes 40\n";
+
+	// Signs in with that account and registers a new player of that team (1 to 18): ends on "perfil".
+	public static string Register(string id, string name, int team)
+	{
+		return "account " + id + " " + name + "\npress profileButtonStyle\ntype " + name + "\npress elige equipo\npress Badge Button " + team + "\npress Confirm Button\n";
+	}
 
 	public static string NewPrefs()
 	{
