@@ -27,7 +27,8 @@ static class Game
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true,
 		};
-		start.Environment["ENCESTA_PREFS"] = prefs ?? NewPrefs();
+		string prefsFile = prefs ?? NewPrefs();
+		start.Environment["ENCESTA_PREFS"] = prefsFile;
 		if (server != null)
 			start.Environment["ENCESTA_SERVER"] = server;
 		using (Process p = Process.Start(start))
@@ -36,6 +37,8 @@ static class Game
 			p.StandardInput.Close();
 			string output = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
+			if (prefs == null)
+				File.Delete(prefsFile);
 			return output;
 		}
 	}

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 public class MenuTests
@@ -15,6 +16,7 @@ public class MenuTests
 		Assert.Contains("button \"\" [speakerOFFButtonStyle]\n  button \"\" [helpButtonStyle]\n  button \"\" [withoutMarkerButtonStyle]", second);
 		Assert.Contains("button \"\" [speakerONButtonStyle]\n  button \"\" [helpButtonStyle]\n  button \"\" [markerButtonStyle]", second);
 		Assert.Contains("button \"\" [speakerONButtonStyle]", Game.Run("show\n", prefs));
+		File.Delete(prefs);
 	}
 
 	[Fact]
