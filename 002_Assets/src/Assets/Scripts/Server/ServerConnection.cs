@@ -108,13 +108,18 @@ public class ServerConnection
 
     public void ClearSubranking(RankingFilter _filter, int _team, string _rankingID)
     {
-        _nextPage.Remove(_filter + "/" + _team + "/" + _rankingID);
+        _nextPage.Remove(SubrankingKey(_filter, _team, _rankingID));
+    }
+
+    private static string SubrankingKey(RankingFilter _filter, int _team, string _rankingID)
+    {
+        return _filter + "/" + _team + "/" + _rankingID;
     }
 
     private int NextPage(RankingFilter _filter, int _team, string _rankingID)
     {
         int page;
-        return _nextPage.TryGetValue(_filter + "/" + _team + "/" + _rankingID, out page) ? page : FIRST_PAGE;
+        return _nextPage.TryGetValue(SubrankingKey(_filter, _team, _rankingID), out page) ? page : FIRST_PAGE;
     }
 
     private void EndLoading()
@@ -170,7 +175,7 @@ public class ServerConnection
         ModelData modelData = ModelData.getInstance();
         modelData.setSubranking(_event.filter, _event.rankingID, _event.team, _event.playerData);
         modelData.MoreResults = _event.moreResults;
-        _nextPage[_event.filter + "/" + _event.team + "/" + _event.rankingID] = NextPage(_event.filter, _event.team, _event.rankingID) + 1;
+        _nextPage[SubrankingKey(_event.filter, _event.team, _event.rankingID)] = NextPage(_event.filter, _event.team, _event.rankingID) + 1;
     }
 
     public void DataReceived(ServerEventGameFinishedData _event)
