@@ -19,4 +19,14 @@ public class ModelDataTests
 		model.setSubranking(RankingFilter.WEEK, "general", -1, null);
 		Assert.Null(model.getSubranking(RankingFilter.WEEK, "general"));
 	}
+
+	[Fact]
+	public void ThePreviousLevelsMinimumDistanceIsTheFirstLevelsOnTheFirstLevel()
+	{
+		ModelData model = ModelData.getInstance();
+		model.Level = 4;
+		Assert.Equal(3.00f, model.GetMinDistancePreviousLevel());
+		model.Level = 1;
+		Assert.Equal(2.00f, model.GetMinDistancePreviousLevel());
+	}
 }

@@ -773,9 +773,9 @@ public class ModelData
 	
 	public float GetMinDistancePreviousLevel()
 	{
-		if(_level > 0)
-			return _levels[_level - 1].MinimumDistance;
-		return _levels[_level].MinimumDistance;
+		if(_level > 1)
+			return _levels[_level - 2].MinimumDistance;
+		return _levels[_level - 1].MinimumDistance;
 	}
 	
 	//this implements the Getter and Setter of CurrentDistance
