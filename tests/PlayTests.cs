@@ -56,9 +56,10 @@ public class PlayTests
 	public void WithoutTheImageThePhoneTurnsTheCameraAndMustBeHeldRight()
 	{
 		string turn = "frames 2\nshow\n";
-		string output = Game.Run("press markerButtonStyle\npress playButtonStyle\nframes 70\ndevice 0 30 0\n" + turn + "device -45 0 0\n" + turn
+		string output = Game.Run("press markerButtonStyle\npress playButtonStyle\nframes 70\ndevice 0 30 0\n" + turn + "device -35 0 0\n" + turn + "device -45 0 0\n" + turn
 			+ "device 70 0 0\n" + turn + "device 0 0 40\n" + turn + "device 0 0 0\n" + turn);
 		Assert.Contains("renderer Ball offset 0.00 at (0.25, -0.65, -2.82)\n  status: screen=MENU_OFF", output);
+		Assert.Contains("renderer Ball offset 0.00 at (0.00, -0.34, -2.75)\n  status: screen=MENU_OFF", output);
 		Assert.Contains("status: screen=MENU_LOOKING_UP", output);
 		Assert.Contains("status: screen=MENU_LOOKING_DOWN", output);
 		Assert.Contains("status: screen=MENU_ROLLED", output);

@@ -193,7 +193,7 @@ public class PlayerController : MonoBehaviour {
 		Vector3 camPos = new Vector3(_camera.transform.position.x, 0, _camera.transform.position.z); 
 		Vector3 basketPos = new Vector3(_canasta.transform.position.x, 0, _canasta.transform.position.z); 
 		float floatDist = Vector3.Distance(camPos , basketPos );		
-		float angleAux = (float)Math.Acos(floatDist/currentCameraDistance);
+		float angleAux = (float)Math.Acos(floatDist/currentCameraDistance) * Mathf.Rad2Deg;
 		float camHalfViwExpect = _camera.camera.fieldOfView * 0.5f;
 		
 		if(angleX < angleAux - camHalfViwExpect*2) {
