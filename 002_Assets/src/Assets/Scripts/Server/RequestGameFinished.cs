@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Clase para gestionar la comunicación con el servidor para alamacenar los 
@@ -15,8 +16,8 @@ public class RequestGameFinished : Request
         url = ModelData.BASE_URL + "encesta/gameFinished/" + _facebookID;
 
         parameters = new ParameterData[7];
-        parameters[0] = new ParameterData("latitude", string.Empty + _latitude);
-        parameters[1] = new ParameterData("longitude", string.Empty + _longitude);
+        parameters[0] = new ParameterData("latitude", _latitude.ToString(CultureInfo.InvariantCulture));
+        parameters[1] = new ParameterData("longitude", _longitude.ToString(CultureInfo.InvariantCulture));
         parameters[2] = new ParameterData("throws2points", string.Empty + _throws2points);
         parameters[3] = new ParameterData("scored2points", string.Empty + _scored2points);
         parameters[4] = new ParameterData("throws3points", string.Empty + _throws3points);
