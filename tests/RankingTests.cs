@@ -21,5 +21,8 @@ public class RankingTests
 		Assert.Contains("encesta/ranking/week/equipos/4\n", output);
 		Assert.Contains("label \"#18\" [Cell Title Text]\n  label \"Blancos de Rueda Valladolid\" [Cell Grey Title Text]\n  label \"0\" [Cell Content Text 2]\n  texture whiteTexture\n  texture whiteTexture\n  status: screen=MENU_RANKING_SUB", output);
 		Assert.EndsWith("no button \"Ver más resultados\" (1) in this frame\n", output);
+
+		string back = Game.Run(Game.Register("fb1", "Ana", 5) + "press Back Button\npress highscoresButtonStyle\nswipe 240 100 240 160 5\nframes 60\nswipe 240 100 240 100 0\nframes 60\nshow\nkey Escape\nframes 2\nshow\n");
+		Assert.Contains("scrollview\n  button \"general\" [Transparent Button]", back);
 	}
 }

@@ -47,6 +47,7 @@ public class ScrollTouch : MonoBehaviour
                     if (touch.phase == TouchPhase.Began)
                     {
                         previousPosition = touch.position;
+                        touchPosition = touch.position;
                         dragTime = 0.0f;
                         drag = 0.0f;
                         _velocity = Vector2.zero;
