@@ -173,12 +173,13 @@ static class Program
 	static void BuildMenu()
 	{
 		GameObject menu = new GameObject("Menu");
-		Menus menus = Add<Menus>(menu);
 		MenuRanking ranking = Add<MenuRanking>(menu);
 		MenuProfile profile = Add<MenuProfile>(menu);
 		MenuCommon common = Add<MenuCommon>(menu);
 		TeamTextures teams = Add<TeamTextures>(menu);
 		Add<ScrollTouch>(menu);
+		// Unity sets no order between a scene's scripts: Menus, which quits on the back key, runs after the menus it leaves
+		Menus menus = Add<Menus>(menu);
 		teams.teams = Textures("team");
 		teams.shields = Textures("shield");
 		menus.common = profile.menuCommon = common;

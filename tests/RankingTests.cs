@@ -24,5 +24,6 @@ public class RankingTests
 
 		string back = Game.Run(Game.Register("fb1", "Ana", 5) + "press Back Button\npress highscoresButtonStyle\nswipe 240 100 240 160 5\nframes 60\nswipe 240 100 240 100 0\nframes 60\nshow\nkey Escape\nframes 2\nshow\n");
 		Assert.Contains("scrollview\n  button \"general\" [Transparent Button]", back);
+		Assert.EndsWith("status: screen=MENU_MAIN score=0 level=1 timer=24 distance=0.00\n", back);
 	}
 }

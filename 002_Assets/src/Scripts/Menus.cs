@@ -91,6 +91,7 @@ public class Menus : MonoBehaviour {
 	private ModelData _modelData;
 	private ServerConnection _serverConnection;
 	private MenuController _menu;
+	private MenuMode _lastFrameScreen;
 	
 	public void Start () {
 		_modelData = ModelData.getInstance();
@@ -138,7 +139,7 @@ public class Menus : MonoBehaviour {
 		
 		//Code for safety exit for backbutton in android.
 		if (Input.GetKeyDown (KeyCode.Escape)) {	
-			if((int)_menu.CurrentScreen() == (int)MenuMode.MENU_MAIN){			
+			if((int)_menu.CurrentScreen() == (int)MenuMode.MENU_MAIN && _lastFrameScreen == MenuMode.MENU_MAIN){			
 				Application.Quit();
 			}
 		}
@@ -227,6 +228,7 @@ public class Menus : MonoBehaviour {
 		if(_modelData.IsShowingError) {
 			DrawPopupError();
 		}
+		_lastFrameScreen = _menu.CurrentScreen();
 		
 	}
 	
