@@ -4,8 +4,6 @@ public class LowerColliderHoop : MonoBehaviour {
 
 	private ModelData _modelData;
 
-	public LowerColliderHoop(){ }
-
 	// Use this for initialization
 	void Start () {
 		_modelData = ModelData.getInstance ();

@@ -3,8 +3,6 @@ using UnityEngine;
 public class ShowScoreCents : MonoBehaviour {
 
 	private ModelData _modelData;
-
-	public ShowScoreCents(){ }
 	
 	// Use this for initialization
 	void Start () {

@@ -4,8 +4,6 @@ public class ShowScoreTens : MonoBehaviour {
 
 	private ModelData _modelData;
 	
-	public ShowScoreTens(){ }
-
 	// Use this for initialization
 	void Start () {
 		_modelData = ModelData.getInstance ();

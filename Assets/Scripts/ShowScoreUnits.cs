@@ -3,8 +3,6 @@ using UnityEngine;
 public class ShowScoreUnits : MonoBehaviour {
 
 	private ModelData _modelData;
-
-	public ShowScoreUnits(){ }
 	
 	// Use this for initialization
 	void Start () {

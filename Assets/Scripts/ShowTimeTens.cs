@@ -5,8 +5,6 @@ public class ShowTimeTens : MonoBehaviour {
 	private ModelData _modelData;
 	private MenuController _menu;
 
-	public ShowTimeTens(){ }
-
 	// Use this for initialization
 	void Start () {
 		_modelData = ModelData.getInstance ();

@@ -4,8 +4,6 @@ public class ShowTimeUnits : MonoBehaviour {
 
 	private ModelData _modelData;
 	private MenuController _menu;
-
-	public ShowTimeUnits(){ }
 	
 	// Use this for initialization
 	void Start () {

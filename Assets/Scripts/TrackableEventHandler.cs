@@ -7,8 +7,6 @@ public class TrackableEventHandler : MonoBehaviour, ITrackableEventHandler
 	private ModelData _modelData;
 	private MenuController _menu;
 
-	public TrackableEventHandler(){ }
-
 	// Use this for initialization
 	void Start(){
 		mTrackableBehaviour = GetComponent<TrackableBehaviour>();

@@ -4,8 +4,6 @@ public class UpperColliderHoop : MonoBehaviour {
 
 	private ModelData _modelData;
 
-	public UpperColliderHoop(){ }
-
 	// Use this for initialization
 	void Start () {
 		_modelData = ModelData.getInstance ();
