@@ -117,11 +117,11 @@ public class CameraTransform : MonoBehaviour {
 		}
 	}
 
-	public virtual void UseGyroscope(object enabled) 
+	public virtual void UseGyroscope(bool enabled) 
 	{
-		if (!useGyroscope.Equals(enabled)) 
+		if (useGyroscope != enabled) 
 		{
-			useGyroscope = (bool)enabled;
+			useGyroscope = enabled;
 
 			if (useGyroscope) 
 			{
@@ -135,11 +135,11 @@ public class CameraTransform : MonoBehaviour {
 		}
 	}
 
-	public virtual void UseRotation(object enabled) 
+	public virtual void UseRotation(bool enabled) 
 	{
-		if (!useRotation.Equals(enabled))
+		if (useRotation != enabled)
 		{
-			useRotation = (bool) enabled;
+			useRotation = enabled;
 			
 			if (useRotation)
 			{

@@ -139,7 +139,7 @@ public class Menus : MonoBehaviour {
 		
 		//Code for safety exit for backbutton in android.
 		if (Input.GetKeyDown (KeyCode.Escape)) {	
-			if((int)_menu.CurrentScreen() == (int)MenuMode.MENU_MAIN && _lastFrameScreen == MenuMode.MENU_MAIN){			
+			if(_menu.CurrentScreen() == MenuMode.MENU_MAIN && _lastFrameScreen == MenuMode.MENU_MAIN){			
 				Application.Quit();
 			}
 		}
@@ -253,7 +253,7 @@ public class Menus : MonoBehaviour {
 			common.logoEncesta);
 		
 		
-		if((int)_menu.CurrentScreen() == (int)MenuMode.MENU_MAIN){
+		if(_menu.CurrentScreen() == MenuMode.MENU_MAIN){
 			GUI.DrawTexture(Utils.CorrectRect(
 				1,		//x
 				682, 	//y

@@ -377,7 +377,7 @@ public class PlayerController : MonoBehaviour {
 
 			float distanceCameraCanasta = Vector3.Distance(_camera.transform.position, _canasta.transform.position);
 
-			float maxHelpRatio = Mathf.Lerp(1, (float)_settings.MaxHelpRatio, (distanceCameraCanasta - _settings.MinDistance) / (_settings.MaxDistance - _settings.MinDistance));
+			float maxHelpRatio = Mathf.Lerp(1, _settings.MaxHelpRatio, (distanceCameraCanasta - _settings.MinDistance) / (_settings.MaxDistance - _settings.MinDistance));
 
 			if(inputDelta > 0.5) {
 				neccessaryForce = IdealAdjustment(neccessaryForce, force, Mathf.Lerp(1, maxHelpRatio, inputDelta));

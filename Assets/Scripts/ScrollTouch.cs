@@ -84,7 +84,7 @@ public class ScrollTouch : MonoBehaviour
                             _velocity += v;
                         }
 
-                        _velocity /= (float)_velocities.Count;
+                        _velocity /= _velocities.Count;
                         _velocities.Clear();
 
                     }

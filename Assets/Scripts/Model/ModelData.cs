@@ -1333,14 +1333,14 @@ public class HighscoreData : IComparable
 	public int CompareTo(object obj)
 	{
 		HighscoreData v = (HighscoreData)obj;
-		return Convert.ToInt32(Score - v.Score);
+		return Score - v.Score;
     }
 	
 	public static IComparer SortByHighscore
     {
         get 
 		{
-			return (IComparer) new ScoreComparer();
+			return new ScoreComparer();
 		}
     }
 }
