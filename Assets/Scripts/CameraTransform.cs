@@ -56,10 +56,9 @@ public class CameraTransform : MonoBehaviour {
 
 			if (Utils.isTablet)
 			{
-				float _a = transform.localRotation.eulerAngles.z + 90;
 				Quaternion rot = transform.localRotation;
 				Vector3 _angles = rot.eulerAngles;
-				_angles.z = _a;
+				_angles.z += 90;
 				rot.eulerAngles = _angles;
 				transform.localRotation = rot;
 			}
@@ -94,11 +93,10 @@ public class CameraTransform : MonoBehaviour {
 			yAngle = transform.localRotation.eulerAngles.y;
 			yAngle = yAngle - rotationDelta + 360;
 			yAngle = yAngle % 90 - 45;
-			float _a = yAngle;
 			
 			Quaternion rot = transform.localRotation;
 			Vector3 _angles = rot.eulerAngles;
-			_angles.y = _a;
+			_angles.y = yAngle;
 			rot.eulerAngles = _angles;
 			transform.localRotation = rot;
 		} 
@@ -107,11 +105,10 @@ public class CameraTransform : MonoBehaviour {
 			yAngle = transform.localRotation.eulerAngles.y;
 			yAngle = yAngle - rotationDelta + 360;
 			yAngle = yAngle % 360;
-			float _a = yAngle;
 
 			Quaternion rot = transform.localRotation;
 			Vector3 _angles = rot.eulerAngles;
-			_angles.y = _a;
+			_angles.y = yAngle;
 			rot.eulerAngles = _angles;
 			transform.localRotation = rot;
 		}

@@ -121,8 +121,7 @@ public class PlayerController : MonoBehaviour {
 			transform.rigidbody.transform.parent = null; 
 		}
 
-		ModelData modelData = ModelData.getInstance();
-		renderer.enabled = modelData.TrackableFound || modelData.IsGyroscope;
+		renderer.enabled = _modelData.TrackableFound || _modelData.IsGyroscope;
 		
 		if(!_modelData.IsPlaying) {
 			if(_menu.CurrentScreen() == MenuMode.MENU_OFF || _menu.CurrentScreen() == MenuMode.MENU_OFF_TRAINNING) {

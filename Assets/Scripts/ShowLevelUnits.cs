@@ -78,8 +78,7 @@ public class ShowLevelUnits : MonoBehaviour
         }
 
         // GYROSCOPE
-        ModelData modelData = ModelData.getInstance();
-        if (modelData.TrackableFound || modelData.IsGyroscope)
+        if (_modelData.TrackableFound || _modelData.IsGyroscope)
         {
             renderer.enabled = true;
         }

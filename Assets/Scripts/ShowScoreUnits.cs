@@ -15,7 +15,6 @@ public class ShowScoreUnits : MonoBehaviour {
 		renderer.material.mainTextureOffset = new Vector2 (offset_value, 0);
 		
 		//HIDE BUTTONS IF TRAKABLE IS NOT DETECTED
-		ModelData modelData = ModelData.getInstance ();
-		renderer.enabled = modelData.TrackableFound || modelData.IsGyroscope;
+		renderer.enabled = _modelData.TrackableFound || _modelData.IsGyroscope;
 	}
 }
