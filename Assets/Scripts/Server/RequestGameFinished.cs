@@ -36,7 +36,7 @@ public class RequestGameFinished : Request
     {
         try
         {
-            Dictionary<string, object> _dictionary = ParseJSON.Json.Deserialize(rawJson) as Dictionary<string, object>;
+            Dictionary<string, object> _dictionary = MiniJSON.Json.Deserialize(rawJson) as Dictionary<string, object>;
 
             ServerEventGameFinishedData _serverEvent = new ServerEventGameFinishedData();
 

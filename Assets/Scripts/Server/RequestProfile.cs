@@ -40,7 +40,7 @@ public class RequestProfile : Request
     {
         try
         {
-            Dictionary<string, object> _dictionary = ParseJSON.Json.Deserialize(rawJson) as Dictionary<string, object>;
+            Dictionary<string, object> _dictionary = MiniJSON.Json.Deserialize(rawJson) as Dictionary<string, object>;
 
             ServerEventProfileData _serverEvent = new ServerEventProfileData();
 

@@ -34,7 +34,7 @@ public class RequestRanking : Request
     {
         try
         {
-            Dictionary<string, object> _dictionary = ParseJSON.Json.Deserialize(rawJson) as Dictionary<string, object>;
+            Dictionary<string, object> _dictionary = MiniJSON.Json.Deserialize(rawJson) as Dictionary<string, object>;
 
             ServerEventSubranquing _serverEvent = new ServerEventSubranquing();
 

@@ -46,7 +46,7 @@ public class RequestRankings : Request
     {
         try
         {
-            Dictionary<string, object> _dictionary = ParseJSON.Json.Deserialize(rawJson) as Dictionary<string, object>;
+            Dictionary<string, object> _dictionary = MiniJSON.Json.Deserialize(rawJson) as Dictionary<string, object>;
 
             ServerEventRanquings _serverEvent = new ServerEventRanquings();
 

@@ -1,10 +1,10 @@
-// Stand-in for the ParseJSON plug-in (MiniJSON-style), handing on to System.Text.Json: objects become
+// Stand-in for the MiniJSON plug-in, handing on to System.Text.Json: objects become
 // Dictionary<string, object>, arrays List<object>, numbers long (no '.' or exponent) or double.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.Json;
 
-namespace ParseJSON
+namespace MiniJSON
 {
 	public static class Json
 	{
