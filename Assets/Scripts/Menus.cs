@@ -343,12 +343,12 @@ public class Menus : MonoBehaviour {
 			if(!Application.isLoadingLevel) {
 				if (_modelData.SettingUseMarker){
 					_modelData.IsGyroscope = false;
-					Application.LoadLevelAsync (1);
+					Application.LoadLevelAsync ((int)MenuLevel.AR_GAME_LEVEL);
 					FlurryAndroid.logEvent("Playing with marker");
 				}
 				else{
 					_modelData.IsGyroscope = true;
-					Application.LoadLevelAsync (2);
+					Application.LoadLevelAsync ((int)MenuLevel.GYRO_GAME_LEVEL);
 					FlurryAndroid.logEvent("Playing without marker");
 				}
 			}
@@ -369,11 +369,11 @@ public class Menus : MonoBehaviour {
 			if(!Application.isLoadingLevel) {
 				if (_modelData.SettingUseMarker){
 					_modelData.IsGyroscope = false;
-					Application.LoadLevelAsync (1);
+					Application.LoadLevelAsync ((int)MenuLevel.AR_GAME_LEVEL);
 				}
 				else{
 					_modelData.IsGyroscope = true;
-					Application.LoadLevelAsync (2);
+					Application.LoadLevelAsync ((int)MenuLevel.GYRO_GAME_LEVEL);
 				}
 			}
 		}

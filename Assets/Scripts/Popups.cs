@@ -243,7 +243,7 @@ public class Popups : MonoBehaviour
 		_menu.PopScreen();
 		ModelData.getInstance().IsTrainning = false;
 		ModelData.getInstance().IsGyroscope = false;
-		Application.LoadLevel(0);
+		Application.LoadLevel((int)MenuLevel.MENU_LEVEL);
 	}
 	
 	public void OnGUI()
@@ -384,7 +384,7 @@ public class Popups : MonoBehaviour
 			_modelData.ResetScoreBoard();
 			_modelData.IsPlaying = false;
 			_modelData.IsTrainning = false;
-			Application.LoadLevel(0);
+			Application.LoadLevel((int)MenuLevel.MENU_LEVEL);
 		}
 	}
 	
@@ -445,7 +445,7 @@ public class Popups : MonoBehaviour
 				{
 					_menu.ChangeScreen(MenuMode.MENU_OFF);
 				}
-				Application.LoadLevelAsync(2);
+				Application.LoadLevelAsync((int)MenuLevel.GYRO_GAME_LEVEL);
 			}
 		}
 		
@@ -576,7 +576,7 @@ public class Popups : MonoBehaviour
 			FlurryAndroid.logEvent(string.Format("Level {0} achieved", _modelData.Level));
 			_modelData.IsPlaying = false;
 			_menu.PopScreen();
-			Application.LoadLevel(0);
+			Application.LoadLevel((int)MenuLevel.MENU_LEVEL);
 		}
 	}
 

@@ -28,7 +28,7 @@ public class ShowLevelUnits : MonoBehaviour
         {
             renderer.material.mainTextureOffset = new Vector2(0.55f, 0.0f);
             // GYROSCOPE
-            if (_modelData.IsGyroscope && _modelData.Score >= _modelData.CurrentLevelData.Score && _modelData.Level < 9)
+            if (_modelData.IsGyroscope && _modelData.Score >= _modelData.CurrentLevelData.Score && _modelData.Level < _modelData.Levels.Length)
             {
                 _modelData.Level++;
                 _modelData.LevelChanged = true;
@@ -42,7 +42,7 @@ public class ShowLevelUnits : MonoBehaviour
         // si tenemos el menu apagado (PLAY PULSADO)
         else if (_menu.CurrentScreen() == MenuMode.MENU_OFF)
         {
-            if (_modelData.Score >= _modelData.CurrentLevelData.Score && _modelData.Level < 9)
+            if (_modelData.Score >= _modelData.CurrentLevelData.Score && _modelData.Level < _modelData.Levels.Length)
             {
                 _modelData.GameTime = _modelData.GameTime + _modelData.CurrentLevelData.ExtraTime;
                 _modelData.ResetSounds();
