@@ -241,10 +241,10 @@ public class MenuProfile : MonoBehaviour
 				float height2 = Utils.horiP100toPx (12.5f);
 				float yFactor2 = height2 + 5;
 
-				float x1 = Utils.horiP100toPx (2.5f);
-				float x2 = defaultContentX - Utils.horiP100toPx (5);
-				float x3 = defaultContentX + Utils.horiP100toPx (2.5f);
-				float x4 = Utils.horiP100toPx (-5f) - lineToCloseX;
+				float textX = Utils.horiP100toPx (2.5f);
+				float textWidth = defaultContentX - Utils.horiP100toPx (5);
+				float statisticsX = defaultContentX + Utils.horiP100toPx (2.5f);
+				float statisticsWidth = Utils.horiP100toPx (-5f) - lineToCloseX;
 
 
 				for (int i = 0; i < texts.Length; i++) {
@@ -257,8 +257,8 @@ public class MenuProfile : MonoBehaviour
 					{
 						GUI.DrawTexture (new Rect (0, textY, screenHoriP100, height2), highlight); 
 					}
-					GUI.Label (new Rect (x1, textY, x2, height2), texts [i], textStyle);
-					GUI.Label (new Rect (x3, textY, x4, height2), statistics [i], statisticsStyle);
+					GUI.Label (new Rect (textX, textY, textWidth, height2), texts [i], textStyle);
+					GUI.Label (new Rect (statisticsX, textY, statisticsWidth, height2), statistics [i], statisticsStyle);
 
 
 					GUI.DrawTexture (new Rect (0, y + yFactor2 * i, screenHoriP100, 1), whiteTexture);

@@ -352,7 +352,7 @@ public class MenuRanking : MonoBehaviour
 		float cellHeight = Utils.horiP100toPx(12.5f);
 		float cellHeightText = cellHeight + 5;
 		float borderLeftX = Utils.horiP100toPx(2);
-		float leftY = Utils.horiP100toPx(15f);
+		float leftX = Utils.horiP100toPx(15f);
 		float centralX = Utils.horiP100toPx(20f);
 		float rightX = Utils.horiP100toPx(85f);
 		float shieldSize = Utils.horiP100toPx(11f);
@@ -447,7 +447,7 @@ public class MenuRanking : MonoBehaviour
 				string position = player.rankingPos == 0 ? "-" : "#" + player.rankingPos;
 				
 				GUI.Label(new Rect(
-					leftY, cellY, 
+					leftX, cellY, 
 					positionWidth , cellHeight), position, textStyle);
 				GUI.Label(new Rect(
 					centralX, cellY, 
@@ -493,7 +493,7 @@ public class MenuRanking : MonoBehaviour
 		float cellHeight = Utils.horiP100toPx(12.5f);
 		float cellHeightText = cellHeight + 5;
 		float borderLeftX = Utils.horiP100toPx(2);
-		float leftY = Utils.horiP100toPx(15f);
+		float leftX = Utils.horiP100toPx(15f);
 		float centralX = Utils.horiP100toPx(20f);
 		float rightX = Utils.horiP100toPx(85f);
 		float shieldSize = Utils.horiP100toPx(11f);
@@ -539,7 +539,7 @@ public class MenuRanking : MonoBehaviour
 				teamTextures.shields[player.teamID - 1]);
 			
 			GUI.Label(new Rect(
-				leftY, cellY, 
+				leftX, cellY, 
 				positionWidth , cellHeight), "#" + player.rankingPos, textStyle);
 			GUI.Label(new Rect(
 				centralX, cellY, 

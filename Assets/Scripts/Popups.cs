@@ -565,10 +565,10 @@ public class Popups : MonoBehaviour
 		
 		endOfMatchHeight += 40;
 		
-		int level = 240 - scoreLabelWidth * 2;
+		int levelX = 240 - scoreLabelWidth * 2;
 		
 		GUI.Label (Utils.CorrectRectInArea(480 - scoreLabelWidth - 110, endOfMatchHeight, 120, 80, highscoresRect), "" + _modelData.Score, newHighscoreStyle);
-		GUI.Label (Utils.CorrectRectInArea(level, endOfMatchHeight, 100, 80, levelRect), "" + _modelData.Level, newHighscoreStyle);		
+		GUI.Label (Utils.CorrectRectInArea(levelX, endOfMatchHeight, 100, 80, levelRect), "" + _modelData.Level, newHighscoreStyle);		
 		
 		//Jugar de nuevo
 		if (GUI.Button(Utils.CorrectRect(240 - buttonWidth / 2, 800 - buttonHeight - 120, buttonWidth, buttonHeight), "", acceptButtonStyle))

@@ -264,13 +264,13 @@ public class ModelData
 	{
 		if(m_subRankingData.ContainsKey(_filter))
 		{
-			Dictionary<int, Dictionary<string, SubRankingData>> u = m_subRankingData[_filter];
-			if(u.ContainsKey(_team))
+			Dictionary<int, Dictionary<string, SubRankingData>> teamSubrankings = m_subRankingData[_filter];
+			if(teamSubrankings.ContainsKey(_team))
 			{
-				Dictionary<string, SubRankingData> v = u[_team];
-				if(v.ContainsKey(rankingID))
+				Dictionary<string, SubRankingData> subrankings = teamSubrankings[_team];
+				if(subrankings.ContainsKey(rankingID))
 				{
-					return v[rankingID];
+					return subrankings[rankingID];
 				}
 			}
 		}
@@ -280,44 +280,44 @@ public class ModelData
 	{
 		if(m_subRankingData.ContainsKey(_filter))
 		{
-			Dictionary<int, Dictionary<string, SubRankingData>> u = m_subRankingData[_filter];
-			if(u.ContainsKey(_team))
+			Dictionary<int, Dictionary<string, SubRankingData>> teamSubrankings = m_subRankingData[_filter];
+			if(teamSubrankings.ContainsKey(_team))
 			{
-				Dictionary<string, SubRankingData> v = u[_team];
-				if(v.ContainsKey(_rankingID))
+				Dictionary<string, SubRankingData> subrankings = teamSubrankings[_team];
+				if(subrankings.ContainsKey(_rankingID))
 				{
 					if(_playerData != null)
 					{
-						SubRankingData w = v[_rankingID];
-						w.addPlayers(_playerData);
+						SubRankingData subranking = subrankings[_rankingID];
+						subranking.addPlayers(_playerData);
 					}
 					else
 					{
-						v.Remove(_rankingID);
+						subrankings.Remove(_rankingID);
 					}
 				}
 				else if(_playerData != null)
 				{
-					SubRankingData w = new SubRankingData(_filter, _playerData, _rankingID);
-					v[_rankingID] = w;
+					SubRankingData subranking = new SubRankingData(_filter, _playerData, _rankingID);
+					subrankings[_rankingID] = subranking;
 				}
 			}
 			else if(_playerData != null)
 			{
-				Dictionary<string, SubRankingData> v = new Dictionary<string, SubRankingData>();
-				u[_team] = v;
-				SubRankingData w = new SubRankingData(_filter, _playerData, _rankingID);
-				v[_rankingID] = w;
+				Dictionary<string, SubRankingData> subrankings = new Dictionary<string, SubRankingData>();
+				teamSubrankings[_team] = subrankings;
+				SubRankingData subranking = new SubRankingData(_filter, _playerData, _rankingID);
+				subrankings[_rankingID] = subranking;
 			}
 		}
 		else if(_playerData != null)
 		{
-			Dictionary<int, Dictionary<string, SubRankingData>> u = new Dictionary<int, Dictionary<string, SubRankingData>>();
-			m_subRankingData[_filter] = u;
-			Dictionary<string, SubRankingData> v = new Dictionary<string, SubRankingData>();
-			u[_team] = v;
-			SubRankingData w = new SubRankingData(_filter, _playerData, _rankingID);
-			v[_rankingID] = w;
+			Dictionary<int, Dictionary<string, SubRankingData>> teamSubrankings = new Dictionary<int, Dictionary<string, SubRankingData>>();
+			m_subRankingData[_filter] = teamSubrankings;
+			Dictionary<string, SubRankingData> subrankings = new Dictionary<string, SubRankingData>();
+			teamSubrankings[_team] = subrankings;
+			SubRankingData subranking = new SubRankingData(_filter, _playerData, _rankingID);
+			subrankings[_rankingID] = subranking;
 		}
 	}
 	
