@@ -372,7 +372,7 @@ public class PlayerController : MonoBehaviour {
 			float inputDelta = neccessaryForce / force;
 			if(inputDelta > 1) { // Invert the ratio so it never exceeds 1
 				inputDelta = force / neccessaryForce;
-			};
+			}
 
 			float distanceCameraCanasta = Vector3.Distance(_camera.transform.position, _canasta.transform.position);
 
