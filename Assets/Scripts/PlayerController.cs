@@ -361,7 +361,7 @@ public class PlayerController : MonoBehaviour {
 			float minAceptableForce = velocity / 300;
 
 			float neccessaryForce = minAceptableForce;
-			if(velocity > _launchingVelocityMaximum && velocity < _launchingVelocityMinimum) {
+			if(velocity > _launchingVelocityMinimum && velocity < _launchingVelocityMaximum) {
 				neccessaryForce = IdealAdjustment(velocity / 300 * force / 4, force, 2);
 			}
 			
