@@ -69,6 +69,10 @@ public class ScrollTouch : MonoBehaviour
                             {
                                 isDragging = true;
                             }
+                            else
+                            {
+                                previousPosition = touchPosition;
+                            }
                         }
                     }
                     else if (touch.phase == TouchPhase.Ended)
