@@ -326,7 +326,7 @@ public class MenuProfile : MonoBehaviour
 					_menu.PopScreen ();
 					_menu.PopScreen ();
 				}
-				if (_modelData.TeamSelected == null || _modelData.TeamSelected.teamID == _modelData.Profile.teamID) {
+				if (_modelData.TeamSelected == null || _modelData.TeamSelected.teamID == _modelData.Profile.teamID || nickname == string.Empty) {
 					if (nickname == string.Empty || nickname == _modelData.Profile.nickname) {
 						GUI.DrawTexture (buttonRectConfirm, confirmTexture);
 					} else {
