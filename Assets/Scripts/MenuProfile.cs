@@ -58,6 +58,7 @@ public class MenuProfile : MonoBehaviour
 	private string [] statistics;
 
 	private string nickname = string.Empty;
+	private string facebookNameOffered;
 
 	private enum States
 	{
@@ -373,8 +374,8 @@ public class MenuProfile : MonoBehaviour
 				// Nickname Panel
 				Rect textFieldRect = Utils.CorrectRect (18, y, 444, 53);
 				GUI.DrawTexture (textFieldRect, textFieldTexture);
-				if (nickname == string.Empty && FacebookClient.facebookName != null) {
-					nickname = FacebookClient.facebookName;
+				if (nickname == string.Empty && FacebookClient.facebookName != null && FacebookClient.facebookName != facebookNameOffered) {
+					nickname = facebookNameOffered = FacebookClient.facebookName;
 				}
 				nickname = GUI.TextField (new Rect (textFieldRect.x + 10, textFieldRect.y + 5, textFieldRect.width - 20, textFieldRect.height), nickname, textFieldStyle);
 				y += 63;
