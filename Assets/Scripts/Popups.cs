@@ -366,7 +366,7 @@ public class Popups : MonoBehaviour
 		{
 			if (_modelData.TrackableFound || _modelData.IsGyroscope)
 			{
-				_menu.ChangeScreen(MenuMode.MENU_OFF);
+				_menu.ChangeScreen(_modelData.IsTrainning ? MenuMode.MENU_OFF_TRAINNING : MenuMode.MENU_OFF);
 				Time.timeScale = 1;
 			}
 			
