@@ -396,7 +396,7 @@ public class Menus : MonoBehaviour {
 	private void DrawLoadingScreen() {
 		DrawBackground();
 		
-		_modelData.LoadingTime = _modelData.LoadingTime + Time.deltaTime;
+		_modelData.LoadingTime = _modelData.LoadingTime + (Event.current.type == EventType.Repaint ? Time.deltaTime : 0);
 		string points = ".";
 		if(_modelData.LoadingTime >= 1 && _modelData.LoadingTime <= 2) {
 			points = "..";

@@ -583,7 +583,7 @@ public class Popups : MonoBehaviour
 	private void DrawLoadingScreen()
 	{
 		DrawBackground();
-		_modelData.LoadingTime += Time.deltaTime;
+		_modelData.LoadingTime += Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
 		
 		string loadingText = ".";
 		
@@ -637,6 +637,8 @@ public class Popups : MonoBehaviour
 		}
 	}
 
+	private float alertBlinkingAt;
+
 	private void DrawDistance ()
 	{
 		Rect bannerRect = new Rect(0, 0, 480, bannerHeight);
@@ -669,7 +671,8 @@ public class Popups : MonoBehaviour
 				(_menu.CurrentScreen () == MenuMode.MENU_LOOKING_UP) ||
 				(_menu.CurrentScreen () == MenuMode.MENU_ROLLED))
 			{
-				_modelData.AlertBlinkingTime -= 0.03f;
+				_modelData.AlertBlinkingTime -= Time.realtimeSinceStartup - alertBlinkingAt;
+				alertBlinkingAt = Time.realtimeSinceStartup;
 				
 				if (_modelData.AlertBlinkingTime <= 0.0f)
 				{
@@ -695,6 +698,7 @@ public class Popups : MonoBehaviour
 			{
 				_modelData.IsAlertBlinkingOn = true;
 				_modelData.AlertBlinkingTime = 0.2f;
+				alertBlinkingAt = Time.realtimeSinceStartup;
 				
 				if (Utils.isLowRes)
 				{
@@ -776,7 +780,7 @@ public class Popups : MonoBehaviour
 	{
 		if (_modelData.LevelChanged && newLevelY < 50 && levelState == 0)
 		{
-			newLevelTimer +=  Time.deltaTime;
+			newLevelTimer +=  Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
 			levelState = 0;
 			newLevelY = (int)((newLevelTimer * newLevelTimer) * 250);
 			ShowLevelLabel();
@@ -789,7 +793,7 @@ public class Popups : MonoBehaviour
 		
 		else if (_modelData.LevelChanged && levelState == 1)
 		{
-			newLevelTimer +=  Time.deltaTime;
+			newLevelTimer +=  Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
 			ShowLevelLabel();
 
 			if (newLevelTimer > 6.0f)
@@ -802,7 +806,7 @@ public class Popups : MonoBehaviour
 
 		else if (_modelData.LevelChanged && levelState == 2)
 		{
-			newLevelTimer +=  Time.deltaTime;
+			newLevelTimer +=  Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
 			newLevelY =(int) (-(newLevelTimer * newLevelTimer) * 250 + lastNewLevelY);
 			ShowLevelLabel();
 			if (newLevelY < -50)

@@ -6,6 +6,15 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleCenter, LowerCenter }
 
+	// The host calls OnGUI once a frame, to draw and to take input at once: as Unity's repaint event.
+	public enum EventType { Repaint }
+
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	public class GUIStyle
 	{
 		public string name;
