@@ -44,7 +44,7 @@ public class PlayTests
 	[Fact]
 	public void StandingTooCloseStopsPlayUntilThePlayerStepsBack()
 	{
-		string output = Game.Run(Game.Play + "camera 0 -0.5 -1.5\nframes 2\nshow\ncamera 0 -0.5 -0.3\nframes 2\nshow\ncamera 0 -0.5 -3.5\nframes 2\nshow\n");
+		string output = Game.Run(Game.Play + "camera 0 -0.5 -1.5\nframes 2\nshow\ncamera 0 -0.5 -0.3\nframes 1\nshow\ncamera 0 -0.5 -3.5\nframes 2\nshow\n");
 		Assert.Contains("texture basketballCourtFor625mMinimumDistanceTexture", output);
 		Assert.Contains("status: screen=MENU_MIN_DISTANCE_GAME score=0 level=1 timer=24 distance=1.58", output);
 		Assert.Contains("texture minimumTexture\n  texture bannerHeaderTexture\n  label \"distancia mínima: 2m\" [New Level Red]", output);
